@@ -13,14 +13,13 @@ using Xunit;
 
 namespace BelteLin.DbContext.Router.Tests
 {
-    /// <summary>以回环HttpListener代替Dapr边车，测试类自身充当缓存替身</summary>
     public class DaprDbContextRouterTests : IRedisCachingProvider
     {
         private static readonly List<string> _requests = new();
 
         private readonly Dictionary<string, List<TenantDbconnInfo>> _items = new();
 
-        private string? _failingKey;
+        private string _failingKey;
 
         public T Get<T>(string cacheKey, int db) => cacheKey == _failingKey ? throw new Exception() : (T)(object)_items.GetValueOrDefault(cacheKey)!;
 
@@ -47,7 +46,7 @@ namespace BelteLin.DbContext.Router.Tests
         private IDbContextRouter Build(string sectionPath = "DbContextRouter")
         {
             var services = new ServiceCollection().AddSingleton<IRedisCachingProvider>(this);
-            var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?> { ["DbContextRouter:service_code"] = "svc" }).Build();
+            var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["DbContextRouter:service_code"] = "svc" }).Build();
             new DbContextRouterBuilder(services, configuration).UseDaprDbContextRouter(sectionPath);
             return services.BuildServiceProvider().GetRequiredService<IDbContextRouter>();
         }
