@@ -16,19 +16,19 @@ namespace BelteLin.DbContext.Router
 
         private readonly IRedisCachingProvider _redisCache;
 
-        private readonly DbContextRouterOption _DbContextRouterOption;
+        private readonly DbContextRouterOption _dbContextRouterOption;
         /// <summary>
         /// Exposes the configured service code from the options bound at construction.
         /// </summary>
-        public string service_code => _DbContextRouterOption.service_code;
+        public string service_code => _dbContextRouterOption.service_code;
 
         public DaprDbContextRouter(ITenantDbConnServiceApi tenantDbConnServiceApi,
                                    IRedisCachingProvider redisCache,
-                                   IOptions<DbContextRouterOption> DbContextRouterOption)
+                                   IOptions<DbContextRouterOption> dbContextRouterOption)
         {
             _tenantDbConnServiceApi = tenantDbConnServiceApi;
             _redisCache = redisCache;
-            _DbContextRouterOption = DbContextRouterOption.Value;
+            _dbContextRouterOption = dbContextRouterOption.Value;
         }
 
         /// <summary>
